@@ -32,7 +32,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(original.name + "(Clone)");
             copy.transform.position = position;
-            copy.SetActive(original.activeSelf);
             foreach (Component c in original.components.Where(c => !(c is Transform)))
             {
                 Component clone = (Component)c.MemberwiseClone();
@@ -45,7 +44,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal List<Component> components = new List<Component>();
+        internal List<Component> components = new();
         public Transform transform;
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && !dead && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -85,7 +84,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        public Vector3 position, localScale = new Vector3(1, 1, 1);
+        public Vector3 position, localScale;
         public Transform parent;
     }
 
@@ -99,32 +98,30 @@ namespace UnityEngine
     public class WaitForSeconds
     {
         public float seconds;
-        public WaitForSeconds(float seconds) => this.seconds = seconds;
+        public WaitForSeconds(float s) => seconds = s;
     }
 
     // Unity's player loop, one call a frame.
     public static class PlayerLoop
     {
-        public static List<GameObject> objects = new List<GameObject>();
-        static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+        public static List<GameObject> objects = new();
+        static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new();
 
         public static void Frame(float deltaTime)
         {
-            Time.deltaTime = deltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.time += deltaTime * Time.timeScale;
             List<MonoBehaviour> live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour b in live.Where(b => !b.awoken).ToList())
+            foreach (MonoBehaviour b in live.Where(b => !b.awoken))
             {
                 b.awoken = true;
                 b.Call("Awake");
             }
-            live.RemoveAll(b => !b.gameObject.activeInHierarchy || b.dead);
-            foreach (MonoBehaviour b in live.Where(b => !b.started).ToList())
+            foreach (MonoBehaviour b in live.Where(b => !b.started && b.gameObject.activeInHierarchy))
             {
                 b.started = true;
                 b.Call("Start");
             }
-            foreach (MonoBehaviour b in live.Where(b => b.gameObject.activeInHierarchy && !b.dead))
+            foreach (MonoBehaviour b in live.Where(b => b.gameObject.activeInHierarchy))
             {
                 b.Call("Update");
             }
@@ -147,7 +144,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float timeScale = 1f, time, deltaTime;
+        public static float timeScale = 1f, time;
     }
 
     // Kept in a file, as on a phone; PLAYERPREFS names it.
@@ -157,7 +154,7 @@ namespace UnityEngine
 
         static Dictionary<string, int> Load() => File.Exists(path)
             ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
-            : new Dictionary<string, int>();
+            : new();
 
         public static int GetInt(string key, int defaultValue = 0) => Load().TryGetValue(key, out int value) ? value : defaultValue;
 
@@ -196,7 +193,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public int pixelWidth = 1080, pixelHeight = 1920;
-        public static Camera main => PlayerLoop.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => PlayerLoop.objects.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -228,12 +225,12 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public static Quaternion identity => new Quaternion();
+        public static Quaternion identity;
     }
 
     public static class Random
     {
-        static System.Random random = new System.Random();
+        static System.Random random = new();
         public static int Range(int min, int max) => random.Next(min, max);
     }
 
@@ -254,7 +251,7 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        public void Play() => Console.WriteLine("sound: " + name + (AudioListener.volume == 0 ? " (muted)" : ""));
+        public void Play() => Console.WriteLine("sound: " + name);
     }
 
     public class Animator : Component
@@ -292,7 +289,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        static Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        static Dictionary<string, Action> builders = new();
         static string active, pending;
 
         // What builds the named scene; Unity reads a scene file instead.
