@@ -107,11 +107,22 @@ public static class Program
         cam.transform.position = new Vector3(0, 0, -10);
         cam.AddComponent<Camera>();
 
+        // Started before UIManager, so a retry's level does not rest on UIManager.Start running first.
+        SpawnLevels spawn = Add<SpawnLevels>(Make("SpawnLevels", true));
+        spawn.camAnim = cam.AddComponent<Animator>();
+        spawn.Levels = levels.Select((counts, i) =>
+        {
+            int[] n = counts.Split(',').Select(int.Parse).ToArray();
+            GameObject prefab = GameObject.Prefab("Level " + i);
+            levelManager cubes = prefab.AddComponent<levelManager>();
+            (cubes.greencubes, cubes.redcubes, cubes.bluecubes, cubes.orangecubes, cubes.purplecubes) = (n[0], n[1], n[2], n[3], n[4]);
+            return prefab;
+        }).ToArray();
+
         ball playerBall = Add<ball>(Make("ball"));
         playerBall.gameObject.AddComponent<SpriteRenderer>();
         playerBall.colourList = colourNames.Select(n => new BallColour { sprite = new Sprite { name = n } }).ToList();
 
-        // UIManager before SpawnLevels: its Start starts a retry before SpawnLevels.Start sets the level.
         UIManager ui = Add<UIManager>(Make("UIManager", true));
         ui.MainMenuscreen = Make("MainMenu", true);
         ui.InGameScreen = Make("InGame");
@@ -131,17 +142,6 @@ public static class Program
         ui.progressBar = Make("ProgressBar", true, ui.MainMenuscreen).AddComponent<Slider>();
         ui.Ball = playerBall.gameObject;
         ui.LevelComponents = Make("LevelComponents");
-
-        SpawnLevels spawn = Add<SpawnLevels>(Make("SpawnLevels", true));
-        spawn.camAnim = cam.AddComponent<Animator>();
-        spawn.Levels = levels.Select((counts, i) =>
-        {
-            int[] n = counts.Split(',').Select(int.Parse).ToArray();
-            GameObject prefab = GameObject.Prefab("Level " + i);
-            levelManager cubes = prefab.AddComponent<levelManager>();
-            (cubes.greencubes, cubes.redcubes, cubes.bluecubes, cubes.orangecubes, cubes.purplecubes) = (n[0], n[1], n[2], n[3], n[4]);
-            return prefab;
-        }).ToArray();
 
         // On LevelComponents, so aiming starts with play; the dots are its children.
         trajectoryScript aim = Add<trajectoryScript>(ui.LevelComponents);

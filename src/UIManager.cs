@@ -56,6 +56,9 @@ public class UIManager : MonoBehaviour
             SoundOnOff();
         }
 
+        // The level selector starts on the highest unlocked level, which a retry also plays.
+        currentLevelNumber = GameManager.instance.Levelunlocked;
+
         // Retry stores 1 before reloading the scene, so the menu is skipped and the level starts
         // at once. Clearing it first means an ordinary launch shows the menu.
         if (GameStatus == 1)
@@ -71,8 +74,6 @@ public class UIManager : MonoBehaviour
             GameStarted = false;
         }
 
-        // The level selector starts on the highest unlocked level.
-        currentLevelNumber = GameManager.instance.Levelunlocked;
         LevelText.text = currentLevelNumber.ToString();
         progressBar.value = GameManager.instance.Levelunlocked;
     }
@@ -113,7 +114,8 @@ public class UIManager : MonoBehaviour
         // Restores time in case the game was paused, since timeScale survives the reload.
         Time.timeScale = 1;
         AudioManager.instance.Play("click");
-        StartCoroutine(showAd());
+        // Shown at once: the reload below would end a delayed ad along with this object.
+        AdManager.instance.ShowFullAd();
         GameManager.instance.hasGameStarted = false;
         // Reloading with GameStatus left at 0 brings the main menu back.
         UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -166,7 +168,8 @@ public class UIManager : MonoBehaviour
     public void EndGame() //Level Lost
     {
         GameStarted = false;
-        StartCoroutine(showAd());
+        // Shown at once, as Retry's reload would end a delayed ad along with this object.
+        AdManager.instance.ShowFullAd();
         StartCoroutine(restartLevel());
     }
 

@@ -150,8 +150,9 @@ public class GameTests
         Play("UIManager GameStart", "wait 1", "UIManager EndGame", "wait 0.7");
         Assert.True(UI.InGameScreen.activeSelf && !UI.MainMenuscreen.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("GameStatus"));
-        Run("wait 1");
+        Run("wait 2");
         Assert.Equal("Level 1(Clone)", Spawn.CurrentLevel.name);
+        Assert.Equal(1, AdManager.adsShown);
     }
 
     [Fact]
@@ -167,9 +168,10 @@ public class GameTests
     [Fact]
     public void ReturnToTheMainMenuRestoresTimeAndReloads()
     {
-        Play("UIManager GameStart", "UIManager PauseToggle", "UIManager ReturnMainMenu", "wait 0.1");
+        Play("UIManager GameStart", "UIManager PauseToggle", "UIManager ReturnMainMenu", "wait 2");
         Assert.Equal(1, Time.timeScale);
         Assert.True(UI.MainMenuscreen.activeSelf && !UI.InGameScreen.activeSelf && !UI.pausescreen.activeSelf);
+        Assert.Equal(1, AdManager.adsShown);
     }
 
     [Fact]
