@@ -75,7 +75,7 @@ public static class Program
         GameObject[] shown = { ui.MainMenuscreen, ui.InGameScreen, ui.howtoplayScreen, ui.settingsscreen, ui.pausescreen, ui.GameCompleteScreen, ui.GameOverScreen, ui.LevelCompleteScreen, ui.soundONButton, ui.soundOFFButton, ui.soundONButton2, ui.soundOFFButton2 };
         Sprite colour = playerBall.GetComponent<SpriteRenderer>().sprite;
         return "[" + string.Join(" ", shown.Where(s => s.activeInHierarchy).Select(s => s.name)) + "] level text " + ui.LevelText.text
-            + " | level " + spawn.CurrentLevelNum + " cubes " + string.Join(",", spawn.greencubes, spawn.redcubes, spawn.blueubes, spawn.orangecubes, spawn.purplecubes)
+            + " | level " + spawn.CurrentLevelNum + " cubes " + string.Join(",", spawn.greencubes, spawn.redcubes, spawn.bluecubes, spawn.orangecubes, spawn.purplecubes)
             + " | ball " + (colour == null ? "-" : colour.name) + " of " + string.Join(",", colourNames.Where((n, i) => playerBall.colourList[i].IsActive))
             + " | volume " + AudioListener.volume + " | time " + Time.timeScale
             + " | dots " + string.Join(" ", ((trajectoryScript)scripts["trajectoryScript"]).dots.Where(d => d != null && d.activeInHierarchy).Select(d => (Vector2)d.transform.position));

@@ -16,7 +16,7 @@ public class SpawnLevels : MonoBehaviour
     public int numofLevels;
     public Animator camAnim;
     public bool levelOver, GameStarted;
-    public int deadcount, redcubes, greencubes, blueubes, purplecubes, orangecubes;
+    public int deadcount, redcubes, greencubes, bluecubes, purplecubes, orangecubes;
     public static SpawnLevels instance;
 
     // Use this for initialization
@@ -54,7 +54,7 @@ public class SpawnLevels : MonoBehaviour
             {
                 ball.instance.colourList[3].IsActive = false;
             }
-            if (blueubes == 0)
+            if (bluecubes == 0)
             {
                 ball.instance.colourList[1].IsActive = false;
             }
@@ -67,7 +67,7 @@ public class SpawnLevels : MonoBehaviour
                 ball.instance.colourList[4].IsActive = false;
             }
 
-            if (redcubes == 0 && greencubes == 0 && blueubes == 0 && purplecubes == 0 && orangecubes == 0)
+            if (redcubes == 0 && greencubes == 0 && bluecubes == 0 && purplecubes == 0 && orangecubes == 0)
             {
                 // CurrentLevelNum indexes Levels directly, so the last prefab, index numofLevels -
                 // 1, ends the game.
@@ -125,12 +125,12 @@ public class SpawnLevels : MonoBehaviour
         // where it has cubes.
         greencubes = CurrentLevel.GetComponent<levelManager>().greencubes;
         redcubes = CurrentLevel.GetComponent<levelManager>().redcubes;
-        blueubes = CurrentLevel.GetComponent<levelManager>().bluecubes;
+        bluecubes = CurrentLevel.GetComponent<levelManager>().bluecubes;
         orangecubes = CurrentLevel.GetComponent<levelManager>().orangecubes;
         purplecubes = CurrentLevel.GetComponent<levelManager>().purplecubes;
         if (greencubes > 0) ball.instance.colourList[0].IsActive = true;
         if (redcubes > 0) ball.instance.colourList[3].IsActive = true;
-        if (blueubes > 0) ball.instance.colourList[1].IsActive = true;
+        if (bluecubes > 0) ball.instance.colourList[1].IsActive = true;
         if (orangecubes > 0) ball.instance.colourList[2].IsActive = true;
         if (purplecubes > 0) ball.instance.colourList[4].IsActive = true;
 

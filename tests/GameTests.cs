@@ -91,7 +91,7 @@ public class GameTests
         Assert.Null(Spawn.CurrentLevel);
         Run("wait 1");
         Assert.Equal("Level 1(Clone)", Spawn.CurrentLevel.name);
-        Assert.Equal((2, 1, 0), (Spawn.greencubes, Spawn.redcubes, Spawn.blueubes));
+        Assert.Equal((2, 1, 0), (Spawn.greencubes, Spawn.redcubes, Spawn.bluecubes));
         Assert.Equal(new[] { true, false, false, true, false }, ball.instance.colourList.ConvertAll(c => c.IsActive));
         Assert.Contains(ball.instance.GetComponent<SpriteRenderer>().sprite.name, new[] { "green", "red" });
     }
@@ -110,7 +110,7 @@ public class GameTests
         Play("UIManager GameStart", "wait 1", "SpawnLevels greencubes 0", "SpawnLevels redcubes 0", "wait 1");
         Assert.Equal("Level 2(Clone)", Spawn.CurrentLevel.name);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelsUnlocked"));
-        Run("SpawnLevels redcubes 0", "SpawnLevels blueubes 0", "SpawnLevels purplecubes 0");
+        Run("SpawnLevels redcubes 0", "SpawnLevels bluecubes 0", "SpawnLevels purplecubes 0");
         Assert.True(UI.GameCompleteScreen.activeSelf && !UI.InGameScreen.activeSelf);
         Assert.Equal("Level 2(Clone)", Spawn.CurrentLevel.name);
         Run("wait 1.9");
