@@ -118,7 +118,7 @@ public class UIManager : MonoBehaviour
         AdManager.instance.ShowFullAd();
         GameManager.instance.hasGameStarted = false;
         // Reloading with GameStatus left at 0 brings the main menu back.
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
     public void Settingscreen()
@@ -151,7 +151,7 @@ public class UIManager : MonoBehaviour
             AudioManager.instance.Play("click");
             CurrentLevelText.SetTrigger("pressed");
             currentLevelNumber++;
-            LevelText.text = (currentLevelNumber).ToString();
+            LevelText.text = currentLevelNumber.ToString();
         }
     }
     public void LevelDown()
@@ -161,7 +161,7 @@ public class UIManager : MonoBehaviour
             AudioManager.instance.Play("click");
             CurrentLevelText.SetTrigger("pressed");
             currentLevelNumber--;
-            LevelText.text = (currentLevelNumber).ToString();
+            LevelText.text = currentLevelNumber.ToString();
         }
     }
 
@@ -182,7 +182,7 @@ public class UIManager : MonoBehaviour
     public void Retry()
     {
         PlayerPrefs.SetInt("GameStatus", 1);
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
     public void GameComplete()
