@@ -119,8 +119,7 @@ public class SpawnLevels : MonoBehaviour
         camAnim.SetTrigger("transition");
         CurrentLevelNum = level;
         yield return new WaitForSeconds(1f);
-        GameObject newlevel = Instantiate(Levels[CurrentLevelNum], new Vector3(0, 0, 0), Quaternion.identity);
-        CurrentLevel = newlevel;
+        CurrentLevel = Instantiate(Levels[CurrentLevelNum], new Vector3(0, 0, 0), Quaternion.identity);
         // Counters come from the new instance's levelManager, and colours are re-enabled only
         // where it has cubes.
         greencubes = CurrentLevel.GetComponent<levelManager>().greencubes;
@@ -160,8 +159,7 @@ public class SpawnLevels : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         Destroy(CurrentLevel);
-        GameObject newlevel = Instantiate(Levels[CurrentLevelNum], new Vector3(0, 0, 0), Quaternion.identity);
-        CurrentLevel = newlevel;
+        CurrentLevel = Instantiate(Levels[CurrentLevelNum], new Vector3(0, 0, 0), Quaternion.identity);
         GameManager.instance.gameOver = false;
         levelOver = false;
 
